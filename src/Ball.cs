@@ -4,6 +4,9 @@ using System;
 using UnityEngine;
 
 using Prototype;
+using Prototype.Audio;
+
+public enum BallState { Free, Busy }
 
 /// <summary>
 /// A ball that jumps on request, tracks when the jump ends, and raises OnFallBehindField when it

@@ -5,6 +5,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
+public enum VisibilityState { Hiden, Shown, InProcess }
+
+public enum GUIWindow { Menu, Game, Pause, Lose }
+
 /// <summary>
 /// A screen that fades all its child texts and images together and locks its buttons while the fade
 /// runs.

@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+public enum BType { Play, Medals, Rate, Settings, Ranks, Pause, Resume, Restart, Home, NoAds, LikeUs, TapRestart, Share }
+
 public class CustomButton : MonoBehaviour
 {
 	public BType type;

@@ -292,7 +292,7 @@ public class GUIManager : MonoBehaviour
 
 			// The life bar has run out. Input is blocked and the game is frozen, and after the
 			// delayed call the lose screen appears. The pause button stays hidden until then.
-			if (progressBar.state == ProgressState.Empty)
+			if (progressBar.state == ProgressBarState.None)
 			{
 				_gameManager.state = GameState.Untouchable;
 				_gameCanvas.SetButtonsActive(false);

@@ -103,7 +103,7 @@ public class GameFieldController : MonoBehaviour {
     }
     
     private void NearestBallJump() {
-        List<Ball> ballsOnField = _enabledBalls.Where(ball => ball.state == BallState.OnField && ball.IsVelocitySuitable()).ToList<Ball>();
+        List<Ball> ballsOnField = _enabledBalls.Where(ball => ball.state == BallState.Free && ball.IsVelocitySuitable()).ToList<Ball>();
         if (ballsOnField.Count() > 0) {
             Vector3 rod_point = _rod.GetPointForCalculations();
 

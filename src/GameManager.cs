@@ -3,7 +3,11 @@ using UnityEngine;
 
 using Prototype;
 
-public enum GameState { Game, Menu }
+public enum GameState { Game, Menu, Untouchable }
+
+public enum PPKeys { IsBestGame }
+
+public enum Sounds { tick, bell, TestBackground }
 
 public class GameManager : MonoBehaviour {
 

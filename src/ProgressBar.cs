@@ -3,6 +3,8 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
+public enum ProgressBarState { None, Reducing }
+
 /// <summary>
 /// Timer bar that drains while in the Reducing state and is topped up by IncreasingValue; raises
 /// OnProgressBarEmpty once when it hits zero.
