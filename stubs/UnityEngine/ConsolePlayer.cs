@@ -116,9 +116,10 @@ namespace UnityEngine
                         + (selectable.interactable ? "" : " [locked]"));
                 }
             }
-            foreach (Rigidbody body in Engine.All<Rigidbody>())
+            // Bodies that lie together, as pooled ones do, make one line.
+            foreach (IGrouping<string, Rigidbody> bodies in Engine.All<Rigidbody>().GroupBy(b => b.name + " at " + b.transform.position + " turned " + b.transform.eulerAngles))
             {
-                Console.WriteLine(body.name + " at " + body.transform.position + " turned " + body.transform.eulerAngles);
+                Console.WriteLine(bodies.Key + (bodies.Count() > 1 ? " (" + bodies.Count() + ")" : ""));
             }
         }
     }
