@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
 
     static GameTest()
     {
+        if (Directory.Exists(DataHome)) Directory.Delete(DataHome, true);
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataHome);
         GameScene.Register();
     }

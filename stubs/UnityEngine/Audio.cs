@@ -68,8 +68,6 @@ namespace UnityEngine
 
         public void Pause() { paused = playing; }
 
-        public void UnPause() { paused = false; }
-
         public void Stop()
         {
             playing = paused = false;

@@ -197,7 +197,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
     }
 
@@ -242,11 +241,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
         public static void DeleteKey(string key)
         {
@@ -269,13 +263,12 @@ namespace UnityEngine
         public static string identifier { get; set; } = "";
         public static string companyName { get; set; } = "DefaultCompany";
         public static string productName { get; set; } = "Game";
-        public static bool isPlaying { get { return true; } }
 
         public static string persistentDataPath
         {
             get
             {
-                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", companyName, productName);
+                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "unity3d", companyName, productName);
                 Directory.CreateDirectory(path);
                 return path;
             }

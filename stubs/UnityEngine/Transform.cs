@@ -16,11 +16,7 @@ namespace UnityEngine
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
-        public int childCount { get { return children.Count; } }
-
         public Transform GetChild(int index) { return children[index]; }
-
-        public void SetParent(Transform parent) { SetParent(parent, true); }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {

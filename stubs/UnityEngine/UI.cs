@@ -25,8 +25,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 
@@ -34,8 +32,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
     }
 }
@@ -139,11 +135,10 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        float min, max = 1f, current;
+        float max = 1f, current;
 
-        public float minValue { get { return min; } set { min = value; this.value = current; } }
         public float maxValue { get { return max; } set { max = value; this.value = current; } }
-        public float value { get { return current; } set { current = Mathf.Clamp(value, min, max); } }
+        public float value { get { return current; } set { current = Mathf.Clamp(value, 0f, max); } }
     }
 
     public class CanvasScaler : MonoBehaviour
