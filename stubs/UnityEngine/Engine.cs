@@ -35,8 +35,7 @@ namespace UnityEngine
             if (method == null) return;
             try
             {
-                object result = method.Invoke(b, method.GetParameters().Length == 0 ? null : args);
-                if (result is IEnumerator routine) b.StartCoroutine(routine);
+                method.Invoke(b, method.GetParameters().Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {
