@@ -11,8 +11,6 @@ public class GameJobsTests : GameTest
 {
     static Text Label(BaseCanvas canvas, string name) { return canvas.GetComponentsInChildren<Text>().First(t => t.name == name); }
 
-    static Slider Bar { get { return Find<GameCanvas>().GetProgressBar().GetComponent<Slider>(); } }
-
     static int BallsOnField { get { return FindAll<Ball>().Count(b => b.transform.parent.name == "Balls"); } }
 
     [Fact]

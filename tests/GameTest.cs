@@ -56,6 +56,8 @@ public abstract class GameTest : IDisposable
 
     protected static T Find<T>() { return Engine.All<T>().First(); }
 
+    protected static UnityEngine.UI.Slider Bar { get { return Find<GameCanvas>().GetProgressBar().GetComponent<UnityEngine.UI.Slider>(); } }
+
     protected static List<T> FindAll<T>() { return Engine.All<T>(); }
 
     /// <summary>
@@ -115,7 +117,7 @@ public abstract class GameTest : IDisposable
     /// </summary>
     protected void LoseRound()
     {
-        Find<GameCanvas>().GetProgressBar().GetComponent<UnityEngine.UI.Slider>().value = 0f;
+        Bar.value = 0f;
         Run("wait 2.6");
     }
 
