@@ -177,6 +177,7 @@ public class GameFieldController : MonoBehaviour {
 
     public void ResetValues() {
         _rod.ResetValues();
+        _currentPeriod = _maxPeriod;
         _lastCreation = Time.time;
 
         // Iterates over a copy, because FallBehindField removes the ball from _enabledBalls

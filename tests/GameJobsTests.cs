@@ -188,7 +188,9 @@ public class GameJobsTests : GameTest
         Assert.Equal(GameState.Game, Find<GameManager>().state);
         Assert.Equal(1f, Time.timeScale);
 
-        Run("wait 4");
+        Run("wait 3.3");
+        Assert.Equal(0, BallsOnField);
+        Run("wait 0.5");
         Assert.True(BallsOnField > 0);
         Assert.Contains("[MenuCanvas]", Run("click Pause", "wait 0.6", "click Home", "wait 0.6", "show"));
         Assert.Equal(0, BallsOnField);

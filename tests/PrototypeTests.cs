@@ -74,6 +74,9 @@ public class PrototypeTests : GameTest
         Run("wait 0.6");
         Assert.False(phrase.keepWaiting);
         Assert.Equal(new[] { true, false }, talking);
+        talking.Clear();
+        AudioController.Play("no such sound").StartPhrase(talking.Add);
+        Assert.Equal(new[] { true, false }, talking);
 
         PauseManager.SetPause(true);
         AudioHandler.WaitForEndAudio wait = AudioController.Play("surface_collision").Wait();
@@ -84,6 +87,41 @@ public class PrototypeTests : GameTest
         PauseManager.SetPause(false);
         Run("wait 0.3");
         Assert.False(wait.keepWaiting || AudioController.IsSoundPlaying("surface_collision"));
+    }
+
+    [Fact]
+    public void AudioStreamsEndAtTheirPitchAndLastClipKeepTheirVolumeThroughASilentGroupAndStopWhenPausedOrAtOnce()
+    {
+        AudioController.PlaySound("bell", StreamGroup.FX, 0.5f);
+        AudioController.GetGroup(StreamGroup.FX).Volume = 0f;
+        Assert.Equal(0f, Source("bell").volume);
+        AudioController.GetGroup(StreamGroup.FX).Volume = 0.8f;
+        Assert.Equal(0.4f, Source("bell").volume, 3);
+        AudioController.StopSound("bell");
+
+        AudioController.Play("tick").SetPitch(0.5f).Start();
+        AudioStream stream = AudioController.Play("surface_collision").Start().GetStream();
+        stream.Play(LocalizationManager.GetSound("bell"), null, false);
+        Run("wait 0.8");
+        Assert.True(AudioController.IsSoundPlaying("tick") && AudioController.IsSoundPlaying("bell"));
+        Run("wait 0.3");
+        Assert.False(AudioController.IsSoundPlaying("tick") || AudioController.IsSoundPlaying("bell"));
+
+        stream = AudioController.Play("tick").Start().GetStream();
+        stream.Pause(true);
+        stream.Stop();
+        Assert.False(stream.IsPaused());
+        AudioController.Play("TestBackground").SetLoop(true).Start().GetStream().Stop(0f);
+        Run("wait 0.05");
+        Assert.False(AudioController.IsSoundPlaying("TestBackground"));
+
+        PauseManager.SetPause(true);
+        AudioController.Play("TestBackground").SetLoop(true).SetIgnorePause(true).Start().GetStream().Stop(4f);
+        new AudioHandler(new[] { "tick", "rod_collision" }).SetIgnorePause(true).Start();
+        string paused = Run("wait 0.7");
+        Assert.False(AudioController.IsSoundPlaying("TestBackground"));
+        Assert.Contains("'rod_collision' plays", paused);
+        PauseManager.SetPause(false);
     }
 
     [Fact]
@@ -167,6 +205,12 @@ public class PrototypeTests : GameTest
         Run("wait 0.15");
         Assert.False(dialog.pannel.gameObject.activeSelf || dialog.blocker.activeSelf);
         Assert.Equal(Vector3.zero, dialog.pannel.localScale);
+        dialog.ShowPanel();
+        Run("wait 0.25", "click Blocker", "wait 0.1");
+        dialog.ShowPanel();
+        Run("wait 0.3");
+        Assert.True(dialog.pannel.gameObject.activeSelf && dialog.blocker.activeSelf);
+        Assert.Equal(Vector3.one, dialog.pannel.localScale);
 
         HashSet<IExternalLink> links = Get<HashSet<IExternalLink>>(typeof(ExternalLinksManager), "links");
         dialog.ShowPanel();

@@ -18,6 +18,7 @@ namespace Prototype
         public Ease easing = Ease.InCubic;
 
         protected bool pannel_shown;
+        private Tween pannel_tween;
 
         protected virtual void OnEnable()
         {
@@ -58,6 +59,8 @@ namespace Prototype
 
         protected virtual void AnimatePanel(bool show, bool use_tween)
         {
+            // A tween still running from the last call would finish over this one.
+            pannel_tween.Kill();
             if (use_tween)
             {
                 // Objects are activated before the grow tween and deactivated only after the
@@ -68,7 +71,7 @@ namespace Prototype
                 TweenParams tp = new TweenParams().SetEase(easing).SetUpdate(true);
                 if (!show)
                     tp.OnComplete(DeactivatePanelObjects);
-                TweenAnimation(show, tp);
+                pannel_tween = TweenAnimation(show, tp);
             }
             else
             {

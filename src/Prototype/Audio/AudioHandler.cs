@@ -37,7 +37,7 @@ namespace Prototype.Audio
             {
                 if (CheckAllowGetAfter("TimeLeft"))
                 {
-                    if (audio_clips.Length == 1)
+                    if (audio_clips != null && audio_clips.Length == 1)
                     {
                         if (CheckAccessToResultStream("TimeLeft"))
                         {
@@ -225,10 +225,10 @@ namespace Prototype.Audio
             }
             else
             {
-                // SetUpdate(false) runs the queue on scaled time. locker is assigned before
-                // SetStream so the stream gets locked: its own stop monitor is killed and Stop
-                // completes this sequence.
-                Sequence locker = DOTween.Sequence().SetUpdate(false);
+                // The queue runs on scaled time unless it ignores the pause. locker is assigned
+                // before SetStream so the stream gets locked: its own stop monitor is killed and
+                // Stop completes this sequence.
+                Sequence locker = DOTween.Sequence().SetUpdate(ignore_pause);
                 this.locker = locker;
 
                 SetStream(container);
@@ -328,6 +328,12 @@ namespace Prototype.Audio
                 }
 
                 Start();
+                // Nothing plays for a name that does not resolve or a blocked duplicate, so no
+                // completion switches the animation off.
+                if (animation_action != null && result_stream == null)
+                {
+                    animation_action(false);
+                }
             }
 
             return new WaitForEndAudio(audio_length, ignore_pause);

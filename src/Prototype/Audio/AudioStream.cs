@@ -52,7 +52,8 @@ namespace Prototype.Audio
 
         /// <summary>
         /// The value you set is relative to the group volume. With group 0.8, setting 0.5 stores
-        /// 0.4 on the source, and the getter returns 0.5 again.
+        /// 0.4 on the source, and the getter returns 0.5 again. While the group volume is 0 the
+        /// source is silent, and the getter returns the relative volume kept from before.
         /// </summary>
         public float volume
         {
@@ -61,6 +62,10 @@ namespace Prototype.Audio
                 if (container == null)
                 {
                     return src.volume;
+                }
+                else if (container.Volume == 0f)
+                {
+                    return relative_volume;
                 }
                 else
                 {
@@ -76,6 +81,7 @@ namespace Prototype.Audio
                 }
                 else
                 {
+                    relative_volume = value;
                     src.volume = container.Volume * value;
                 }
             }
@@ -185,26 +191,33 @@ namespace Prototype.Audio
         #region Public methods
 
         /// <summary>
-        /// Each call replaces the completion callback. The stop monitor is started only when not
-        /// looping and not locked.
+        /// Each call replaces the completion callback and the stop monitor of the clip before. The
+        /// stop monitor is started only when not looping and not locked, for the clip's length at
+        /// the stream's pitch.
         /// </summary>
         public void Play(AudioClip clip, System.Action on_stop_callback, bool ignore_pause)
         {
             if (clip != null && src != null)
             {
                 LogMessage("Playing " + clip.name);
+                // A stream already playing is subscribed to its container already.
+                bool subscribed = is_busy;
                 is_busy = true;
                 this.custom_complete_callback = on_stop_callback;
                 this.src.ignoreListenerPause = ignore_pause;
                 this.src.clip = clip;
                 this.src.Play();
 
+                KillSoundStopMonitor();
                 if (!src.loop && !IsLocked())
                 {
-                    this.StartSoundStopMonitor(clip.length);
+                    this.StartSoundStopMonitor(clip.length / Mathf.Abs(src.pitch));
                 }
 
-                Subscribe(container);
+                if (!subscribed)
+                {
+                    Subscribe(container);
+                }
             }
             else
             {
@@ -223,8 +236,8 @@ namespace Prototype.Audio
         /// </summary>
         private void OnGroupVolumeChanged(float newGroupVolume)
         {
-            float volume = this.volume;
-            src.volume = volume * newGroupVolume;
+            relative_volume = this.volume;
+            src.volume = relative_volume * newGroupVolume;
         }
 
         private void OnGroupMuted(bool mute)
@@ -248,7 +261,7 @@ namespace Prototype.Audio
             // if a monitor already runs.
             if (src.clip != null && !src.loop && !IsLocked() && !IsPaused())
             {
-                float snd_length = src.clip.length - src.time;
+                float snd_length = (src.clip.length - src.time) / Mathf.Abs(src.pitch);
                 this.StartSoundStopMonitor(snd_length);
             }
         }
@@ -263,13 +276,15 @@ namespace Prototype.Audio
 
         /// <summary>
         /// The argument is a rate in volume units per second: from volume 1, a value of 2 fades out
-        /// in 0.5 s.
+        /// in 0.5 s; 0 or less stops at once. A stream that ignores the pause fades on unscaled
+        /// time.
         /// </summary>
         private IEnumerator FadeStopAction(float duration, float target)
         {
-            while (src.volume != target)
+            while (src.volume != target && duration > 0f)
             {
-                src.volume = Mathf.MoveTowards(src.volume, target, duration * Time.deltaTime);
+                float delta = ignoreListenerPause ? Time.unscaledDeltaTime : Time.deltaTime;
+                src.volume = Mathf.MoveTowards(src.volume, target, duration * delta);
                 yield return null;
             }
 
@@ -305,7 +320,6 @@ namespace Prototype.Audio
 
                     KillSoundStopMonitor();
                     LogMessage("Stop for sound '" + GetClipName() + "' is called");
-                    is_busy = false;
                     src.Stop();
                     src.clip = null;
                     if (is_paused)
@@ -313,6 +327,7 @@ namespace Prototype.Audio
                         LogMessage("Unpausing stream");
                         Pause(false);
                     }
+                    is_busy = false;
 
                     // The pool takes the stream back here, before the handler's callback drops its
                     // reference.
@@ -526,6 +541,7 @@ namespace Prototype.Audio
 
         private Coroutine sound_stop_monitor;
         private Coroutine fadeCoroutine;
+        private float relative_volume = 1f;
 
         #endregion
     }
