@@ -41,7 +41,7 @@ public class GameManager : MonoBehaviour {
         Rod rod = _gameFieldController.GetRod();
         // The rod's speed scales the bar's drain rate; this must be wired before the first speed
         // change.
-        rod.OnSpeedChanged += progressBar.SetRodSpeedСoefficient;
+        rod.OnSpeedChanged += progressBar.SetRodSpeedCoefficient;
     }
     
     /// <summary>

@@ -32,7 +32,7 @@ public class ProgressBar : MonoBehaviour {
     private float _differenceInValues;
     private float _currentReducingValue;
     private float _rodSpeed;
-    private float _rodСoefficient;
+    private float _rodCoefficient;
     private float _time;
 
     private void Awake() {
@@ -50,8 +50,8 @@ public class ProgressBar : MonoBehaviour {
     }
 
 
-    public void SetRodSpeedСoefficient(float value) {
-        _rodСoefficient = value;
+    public void SetRodSpeedCoefficient(float value) {
+        _rodCoefficient = value;
     }
     
     /// <summary>
@@ -130,7 +130,7 @@ public class ProgressBar : MonoBehaviour {
 
         // Before the rod first reports a speed change the coefficient is 0, so the bar does not
         // drain until then.
-        _currentReducingValue *= _rodСoefficient;
+        _currentReducingValue *= _rodCoefficient;
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ public class Rod : MonoBehaviour {
             if(_currentSpeed < _maxSpeed) {
                 _currentSpeed += _increaseDelta;
                 if (OnSpeedChanged != null) {
-                    OnSpeedChanged(GetSpeedСoefficient());
+                    OnSpeedChanged(GetSpeedCoefficient());
                 }
             }
             _time = Time.time;
@@ -68,7 +68,7 @@ public class Rod : MonoBehaviour {
     /// Maps speed into the range 1 to 2: with min 90 and max 180, a speed of 135 gives 1.5. If min
     /// equals max this divides by zero.
     /// </summary>
-    public float GetSpeedСoefficient() {
+    public float GetSpeedCoefficient() {
         float coefficient = (_currentSpeed - _minSpeed) / _differenceInSpeed;   //  difference in percentage to max speed
         return 1+coefficient;
     }
