@@ -32,13 +32,13 @@ public class Ball : MonoBehaviour
 	{
 		// This compares the GameObject name, not its tag, so the scene objects must be named
 		// exactly "FieldSurface" and "Rod".
-		string collisionTag = col.gameObject.name;
+		string collisionName = col.gameObject.name;
 		
-		if (collisionTag == "FieldSurface")
+		if (collisionName == "FieldSurface")
 		{
 			AudioController.PlaySound("surface_collision", StreamGroup.FX, 1f);
 		}
-		if (collisionTag == "Rod")
+		if (collisionName == "Rod")
 		{
 			// Any touch on a rod breaks the untouchable achievement streak.
 			AchivmentsManager.ResetUntouchableCounter();

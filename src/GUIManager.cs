@@ -17,7 +17,7 @@ public class GUIManager : MonoBehaviour
 	
 	private BaseCanvas _currentCanvas;
 	private GameManager _gameManager;
-	private const string android_makret_app_url = "market://details?id=";
+	private const string android_market_app_url = "market://details?id=";
 	
 	void Awake()
 	{	
@@ -267,7 +267,7 @@ public class GUIManager : MonoBehaviour
 	}
 	private string GetAppMarketURL(string app_alias)
 	{
-		string url = android_makret_app_url + app_alias;
+		string url = android_market_app_url + app_alias;
 		return url;
 	}
 	private string GetBundleID()

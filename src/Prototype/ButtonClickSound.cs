@@ -18,16 +18,16 @@ namespace Prototype {
 			Button button = GetComponent<Button>();
 			// A Button takes priority. A Toggle plays on every change, both on and off.
 			if (button)
-				button.onClick.AddListener(PlayOnCLick);
+				button.onClick.AddListener(PlayOnClick);
 			else
 			{
 				Toggle toggleButton = GetComponent<Toggle>();
 				if (toggleButton)
-					toggleButton.onValueChanged.AddListener(param => PlayOnCLick()); ;
+					toggleButton.onValueChanged.AddListener(param => PlayOnClick());
 			}
 		}
 
-		void PlayOnCLick()
+		void PlayOnClick()
 		{
 			if(enabled)
 			{

@@ -13,15 +13,15 @@ namespace Prototype
 
 		public static void Show()
 		{
-			bool new_agent = CheckUIAgent(prefab_path, false);
-			if(new_agent)
+			bool agent_ready = CheckUIAgent(prefab_path, false);
+			if(agent_ready)
 				agent.gameObject.SetActive(true);
 		}
 
 		public static void Hide()
 		{
-			bool new_agent = CheckUIAgent(prefab_path, false);
-			if (new_agent)
+			bool agent_ready = CheckUIAgent(prefab_path, false);
+			if (agent_ready)
 				agent.gameObject.SetActive(false);
 		}
 	}
