@@ -14,42 +14,32 @@ namespace Prototype.ADS
 
 		private string[] necessary_params = new string[]
 		{
-			"HIGHGAD_BANNER_ID",
-			"HIGHGAD_INTERSTITIAL_ID"
+			banner_param,
+			interstitial_param
 		};
 
 		private AdNetwork net = AdNetwork.HighGAD;
 
 		public override AdNetwork GetNetworkType()
 		{
-			AdNetwork result;
-			result = this.net;
-			return result;
+			return this.net;
 		}
 
 		protected override string GetBannerParam()
 		{
-			string result;
-			// Must stay equal to banner_param and the first entry of necessary_params, since the
-			// literal is repeated rather than shared.
-			result = "HIGHGAD_BANNER_ID";
-			return result;
+			return banner_param;
 		}
 
 		protected override string GetInterstitialParam()
 		{
-			string result;
-			result = "HIGHGAD_INTERSTITIAL_ID";
-			return result;
+			return interstitial_param;
 		}
 
 		public override string[] GetNecessaryParams()
 		{
-			string[] result;
 			// Returns the same array instance each call, so a caller that writes into it changes
 			// the list for every later call.
-			result = this.necessary_params;
-			return result;
+			return this.necessary_params;
 		}
 	}
 }

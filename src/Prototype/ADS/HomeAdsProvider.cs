@@ -20,40 +20,30 @@ namespace Prototype.ADS
 
 		private string[] necessary_params = new string[]
 		{
-			"HOMEADS_BANNER_ID",
-			"HOMEADS_INTERSTITIAL_ID"
+			banner_param,
+			interstitial_param
 		};
 
 		private AdNetwork net = AdNetwork.HomeAds;
 
 		public override AdNetwork GetNetworkType()
 		{
-			AdNetwork result;
-			result = this.net;
-			return result;
+			return this.net;
 		}
 
 		protected override string GetBannerParam()
 		{
-			string result;
-			result = "HOMEADS_BANNER_ID";
-			return result;
+			return banner_param;
 		}
 
 		protected override string GetInterstitialParam()
 		{
-			string result;
-			// Must match interstitial_param and the second entry of necessary_params, as nothing
-			// ties the repeated literals together.
-			result = "HOMEADS_INTERSTITIAL_ID";
-			return result;
+			return interstitial_param;
 		}
 
 		public override string[] GetNecessaryParams()
 		{
-			string[] result;
-			result = this.necessary_params;
-			return result;
+			return this.necessary_params;
 		}
 	}
 }

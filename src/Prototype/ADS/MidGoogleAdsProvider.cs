@@ -18,40 +18,30 @@ namespace Prototype.ADS
 		/// </summary>
 		private string[] necessary_params = new string[]
 		{
-			"MIDGAD_BANNER_ID",
-			"MIDGAD_INTERSTITIAL_ID"
+			banner_param,
+			interstitial_param
 		};
 
 		private AdNetwork net = AdNetwork.MidGAD;
 
 		public override AdNetwork GetNetworkType()
 		{
-			AdNetwork result;
-			result = this.net;
-			return result;
+			return this.net;
 		}
 
 		protected override string GetBannerParam()
 		{
-			string result;
-			// Must stay in step with banner_param and necessary_params, since each holds its own
-			// copy of the key.
-			result = "MIDGAD_BANNER_ID";
-			return result;
+			return banner_param;
 		}
 
 		protected override string GetInterstitialParam()
 		{
-			string result;
-			result = "MIDGAD_INTERSTITIAL_ID";
-			return result;
+			return interstitial_param;
 		}
 
 		public override string[] GetNecessaryParams()
 		{
-			string[] result;
-			result = this.necessary_params;
-			return result;
+			return this.necessary_params;
 		}
 	}
 }
