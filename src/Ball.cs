@@ -111,6 +111,6 @@ public class Ball : MonoBehaviour
 	public bool IsVelocitySuitable()
 	{
 		// The ball qualifies only when its speed is below 1 unit per second.
-		return _rigidbody.velocity.magnitude < 1f ? true : false;
+		return _rigidbody.velocity.magnitude < 1f;
 	}
 }

@@ -262,13 +262,11 @@ public class GUIManager : MonoBehaviour
 	}
 	private string GetAppAlias()
 	{
-		string bundle_id = GetBundleID();
-		return bundle_id;
+		return GetBundleID();
 	}
 	private string GetAppMarketURL(string app_alias)
 	{
-		string url = android_market_app_url + app_alias;
-		return url;
+		return android_market_app_url + app_alias;
 	}
 	private string GetBundleID()
 	{

@@ -103,7 +103,7 @@ public class GameFieldController : MonoBehaviour {
     }
     
     private void NearestBallJump() {
-        List<Ball> ballsOnField = _enabledBalls.Where(ball => ball.state == BallState.Free && ball.IsVelocitySuitable()).ToList<Ball>();
+        List<Ball> ballsOnField = _enabledBalls.Where(ball => ball.state == BallState.Free && ball.IsVelocitySuitable()).ToList();
         if (ballsOnField.Count() > 0) {
             Vector3 rod_point = _rod.GetPointForCalculations();
 
@@ -115,7 +115,7 @@ public class GameFieldController : MonoBehaviour {
                     return int.MaxValue;
                 else
                     return angle;
-            }).First<Ball>();
+            }).First();
 
             nearestBall.Jump();
         }
@@ -141,7 +141,7 @@ public class GameFieldController : MonoBehaviour {
     }
 
     void AddBallOnField() {
-        Ball ball = _disabledBalls.GetRandomElement<Ball>();
+        Ball ball = _disabledBalls.GetRandomElement();
         Vector3 randomPosition = GeneratePosition();
 
         ball.SetIsKinematic(false);

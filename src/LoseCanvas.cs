@@ -10,7 +10,7 @@ public class LoseCanvas : BaseCanvas
 	{
 		// 1 marks this round as a new best. Any other value, or a missing key (read as 0), means
 		// it is not.
-		bool isBest = (PlayerPrefs.GetInt("IsBestGame") == 1) ? true : false;
+		bool isBest = PlayerPrefs.GetInt("IsBestGame") == 1;
 
 		_currentPointsIndicator.UpdateScore(isBest);
 		_sumScoreIndicator.UpdateScore();

@@ -32,8 +32,7 @@ namespace Prototype
 		public static GameObject Instantiate(GameObject prefab)
 		{
 			CheckContainer();
-			GameObject go = Object.Instantiate(prefab, container.transform, false);
-			return go;
+			return Object.Instantiate(prefab, container.transform, false);
 		}
 
 		public static GameObject InstantiateUI(GameObject prefab, bool add_beginning = false)

@@ -52,9 +52,8 @@ namespace Prototype.ADS
             Vector2 size_in_dp = new Vector2(w, h);
             // Sizes are in dp, and 160 dpi means one pixel per dp. Example: 320x50 at 480 dpi
             // gives 960x150. If Screen.dpi reports 0, the result is zero.
-            float dpi = Screen.dpi / 160f;
-            Vector2 size_in_pixel = size_in_dp * dpi;
-            return size_in_pixel;
+            float pixels_per_dp = Screen.dpi / 160f;
+            return size_in_dp * pixels_per_dp;
         }
 
         public static Vector2 ConvertToPixels(AdSize size)
