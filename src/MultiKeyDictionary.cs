@@ -10,9 +10,9 @@ public class MultiKeyDictionary<T1,T2,T3> : Dictionary<T1,Dictionary<T2,T3>>
         get{
             if(!base.ContainsKey(key))
                 base.Add(key, new Dictionary<T2, T3>());
-            Dictionary<T2,T3> tmp;
-            base.TryGetValue(key, out tmp);
-            return tmp;
+            Dictionary<T2,T3> inner;
+            base.TryGetValue(key, out inner);
+            return inner;
         }
     }
 
@@ -21,10 +21,10 @@ public class MultiKeyDictionary<T1,T2,T3> : Dictionary<T1,Dictionary<T2,T3>>
     /// </summary>
     public bool ContainsKey(T1 key1,T2 key2)
     {
-        Dictionary<T2,T3> tmp;
-        base.TryGetValue(key1,out tmp);
-        if(tmp == null)
+        Dictionary<T2,T3> inner;
+        base.TryGetValue(key1,out inner);
+        if(inner == null)
             return false;
-        return tmp.ContainsKey(key2);
+        return inner.ContainsKey(key2);
     }
 }

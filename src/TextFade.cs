@@ -32,9 +32,9 @@ public class TextFade : MonoBehaviour
 
     public void SetFade(float value)
     {
-        Color tmp = _text.color;
-        tmp.a = value;
-        _text.color = tmp;
+        Color color = _text.color;
+        color.a = value;
+        _text.color = color;
     }
 
 

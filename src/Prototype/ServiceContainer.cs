@@ -56,10 +56,10 @@ namespace Prototype
 				// Everything parented here persists across scene changes.
 				Object.DontDestroyOnLoad(container);
 
-				GameObject EventSystem = new GameObject("EventSystem", typeof(EventSystem));
-				EventSystem.GetComponent<Transform>().SetParent(container.transform, false);
+				GameObject event_system = new GameObject("EventSystem", typeof(EventSystem));
+				event_system.GetComponent<Transform>().SetParent(container.transform, false);
 
-				StandaloneInputModule ESinputModule = EventSystem.AddComponent<StandaloneInputModule>();
+				StandaloneInputModule ESinputModule = event_system.AddComponent<StandaloneInputModule>();
 				// Keeps the module processing UI input even when it would not activate itself.
 				ESinputModule.forceModuleActive = true;
 			}
